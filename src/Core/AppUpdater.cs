@@ -5,6 +5,7 @@ using System.Net;
 using System.Reflection;
 using System.Diagnostics;
 using System.Windows.Forms;
+using Valdavio.WinApp.Properties;
 
 namespace Valdavio.WinApp.Core
 {
@@ -90,7 +91,7 @@ namespace Valdavio.WinApp.Core
             {
                 using (WebClient webClient = new WebClient())
                 {
-                    webClient.DownloadFile("https://updates.example/lib/Valdavio.exe", "Valdavio_update.exe");
+                    webClient.DownloadFile(Settings.Default.ServerUrl + "lib/Valdavio.exe", "Valdavio_update.exe");
                     ExecuteCommand(RESTART_STRING);
                     Application.Exit();
                 }

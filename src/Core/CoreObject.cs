@@ -93,6 +93,7 @@ namespace Valdavio.WinApp.Core
             {
                 Extensions.BinarySerializeObject(conf, appcConf);
                 AppConfiguration = conf;
+                ApiClient.AppConfiguration = conf;
             }
         }
 

@@ -108,7 +108,7 @@ namespace Valdavio.WinApp.Core
                                 if (res2[i] == '}')
                                 {
                                     param = value = "";
-                                    i_start = i_empty = 0;
+                                    i_start = i_empty = skip = 0;
                                     i++;
                                 }
                             }
