@@ -53,7 +53,6 @@ namespace Valdavio.WinApp.ToastNotification
         private readonly AnimationMethod _animationMethod;
         private readonly AnimationDirection _animationDirection;
         private readonly Timer _lifeTimer;
-        private IntPtr _currentForegroundWindow;
 
         /// <summary>
         /// Конструктор.
@@ -84,9 +83,9 @@ namespace Valdavio.WinApp.ToastNotification
 
         private void OnLoad(object sender, EventArgs e)
         {
-            _currentForegroundWindow = NativeMethods.GetForegroundWindow();
+            IntPtr currentForegroundWindow = NativeMethods.GetForegroundWindow();
             NativeMethods.AnimateWindow(Handle, ANIMATION_TIME, (int)_animationMethod | (int)_animationDirection);
-            NativeMethods.SetForegroundWindow(_currentForegroundWindow);
+            NativeMethods.SetForegroundWindow(currentForegroundWindow);
             SystemSounds.Asterisk.Play();
             _lifeTimer.Start();
         }

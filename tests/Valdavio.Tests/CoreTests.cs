@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Threading;
 using Valdavio.WinApp.Core;
 using Valdavio.WinApp.Properties;
 using Xunit;
@@ -66,8 +65,7 @@ namespace Valdavio.Tests
 
                     Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes("Valdavio_update.exe"));
                     Assert.Contains("ren \"%NewFileName%\" \"%FileName%\"", File.ReadAllText("restart.bat"));
-                    Assert.True(TestServer.PumpUntil(() => File.Exists("cmd.log")));
-                    Thread.Sleep(200);
+                    Assert.True(TestServer.PumpUntil(() => File.Exists("cmd.log") && File.ReadAllText("cmd.log").Length > 0));
                     Assert.Equal("/c restart.bat\n", File.ReadAllText("cmd.log"));
                 }
             }
