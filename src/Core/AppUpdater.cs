@@ -71,7 +71,7 @@ namespace Valdavio.WinApp.Core
 
                 double appVersion = double.Parse(res["version_app"].Replace(',', '.'), CultureInfo.InvariantCulture); ;
                 double currentAppVersion = GetCurrentAppVersion();
-                bool isNewVersion = appVersion > currentAppVersion;
+                bool isNewVersion = Version.Parse(res["version_app"].Replace(',', '.')) > new Version(Assembly.GetExecutingAssembly().GetName().Version.ToString(2));
                 CurrentAppVersion = currentAppVersion;
                 return new Tuple<bool, bool, double, double>(isAuth, isNewVersion, appVersion, currentAppVersion);
             }

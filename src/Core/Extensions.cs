@@ -82,7 +82,7 @@ namespace Valdavio.WinApp.Core
                             param = value = "";
                             i_start = i_empty = 0;
                         }
-                        else
+                        else if (!char.IsWhiteSpace(res2[i]))
                         {
                             i_start = i;
                             i_empty = 1;
@@ -92,7 +92,7 @@ namespace Valdavio.WinApp.Core
                     {
                         if (i_empty > 0)
                         {
-                            if (!char.IsDigit(res2[i]) && res2[i] != '.')
+                            if (res2[i] == ',' || res2[i] == '}' || char.IsWhiteSpace(res2[i]))
                             {
                                 value = res2.Substring(i_start, i - i_start);
                                 parseRes.Add(param, value);

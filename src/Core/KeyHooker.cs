@@ -50,11 +50,10 @@ namespace Valdavio.WinApp.Core
         {
             if (nCode < 0)
             {
-                CallNextHookEx(kbh_Handle, nCode, wParam, lParam);
-                return 0;
+                return CallNextHookEx(kbh_Handle, nCode, wParam, lParam);
             }
 
-            if (wParam == WM_KEYDOWN)
+            if (wParam == WM_KEYDOWN || wParam == WM_SYSKEYDOWN)
             {
                 var kbdllHookStruct = (KBDLLHOOKSTRUCT)(Marshal.PtrToStructure(lParam, typeof(KBDLLHOOKSTRUCT)));
 

@@ -16,6 +16,13 @@ namespace Valdavio.Tests
             Assert.Equal("end", res["t"]);
             Assert.Equal(4, res.Count);
             Assert.Empty("[\"auth\"]".ParseJson());
+
+            var formatted = "{ \"b\": true, \"w\": \"x\", \"v\": 7 }".ParseJson();
+
+            Assert.Equal("true", formatted["b"]);
+            Assert.Equal("x", formatted["w"]);
+            Assert.Equal("7", formatted["v"]);
+            Assert.Equal(3, formatted.Count);
         }
 
         [Fact]
