@@ -69,7 +69,7 @@ namespace Valdavio.WinApp.Core
                     isAuth = true;
                 }
 
-                double appVersion = double.Parse(res["version_app"].Replace(',', '.'), CultureInfo.InvariantCulture); ;
+                double appVersion = double.Parse(res["version_app"].Replace(',', '.'), CultureInfo.InvariantCulture);
                 double currentAppVersion = GetCurrentAppVersion();
                 bool isNewVersion = Version.Parse(res["version_app"].Replace(',', '.')) > new Version(Assembly.GetExecutingAssembly().GetName().Version.ToString(2));
                 CurrentAppVersion = currentAppVersion;
@@ -107,7 +107,7 @@ namespace Valdavio.WinApp.Core
         private double GetCurrentAppVersion()
         {
             var ver = Assembly.GetExecutingAssembly().GetName().Version;
-            return double.Parse(string.Format("{0}.{1}", ver.Major, ver.Minor).Replace(',', '.'), CultureInfo.InvariantCulture);
+            return double.Parse(string.Format("{0}.{1}", ver.Major, ver.Minor), CultureInfo.InvariantCulture);
         }
 
         private static void ExecuteCommand(string command)

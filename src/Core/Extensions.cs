@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Web.Script.Serialization;
 
 namespace Valdavio.WinApp.Core
@@ -139,11 +138,10 @@ namespace Valdavio.WinApp.Core
         /// <returns>Кодированная/декодированная строка.</returns>
         public static string EncodeDecode(string str)
         {
-            var chars = str.ToArray();
             var newString = "";
-            foreach (var charr in chars)
+            foreach (var charr in str)
             {
-                newString += ((char)(charr ^ (int)0X88)).ToString();
+                newString += ((char)(charr ^ 0X88)).ToString();
             }
             return newString;
         }
