@@ -67,11 +67,11 @@ namespace Valdavio.WinApp.Core
                 Directory.CreateDirectory(StoragePath);
             }
 
-            string appcConf = Path.Combine(StoragePath, "conf.dat");
+            string confFileName = Path.Combine(StoragePath, "conf.dat");
 
-            if (File.Exists(appcConf))
+            if (File.Exists(confFileName))
             {
-                AppConfiguration = Extensions.BinaryDeSerializeObject<AppConfiguration>(appcConf);
+                AppConfiguration = Extensions.BinaryDeSerializeObject<AppConfiguration>(confFileName);
             }
 
 
@@ -85,13 +85,13 @@ namespace Valdavio.WinApp.Core
         /// <param name="conf">Конфигурация.</param>
         public void SaveAppConfiguration(AppConfiguration conf)
         {
-            string appcConf = Path.Combine(StoragePath, "conf.dat");
+            string confFileName = Path.Combine(StoragePath, "conf.dat");
 
            
 
             if (conf != null)
             {
-                Extensions.BinarySerializeObject(conf, appcConf);
+                Extensions.BinarySerializeObject(conf, confFileName);
                 AppConfiguration = conf;
                 ApiClient.AppConfiguration = conf;
             }
